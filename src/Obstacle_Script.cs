@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace allazo
+{
+    /// <summary>
+    /// Takes 1 damage from anything tagged "DamageColliders" entering the trigger.
+    /// </summary>
+    public class Obstacle_Script : MonoBehaviour
+    {
+        // Start is called before the first frame update
+        void Start()
+        {
+
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+
+        }
+
+        void OnTriggerEnter(Collider other)
+        {
+            if (other.gameObject.tag == "DamageColliders")
+            {
+            // Requires a Health component on this object.
+            gameObject.GetComponent<Health>().doDamage(1, 1);
+            }
+        }
+    }
+}
