@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace allazo
+{
+    public enum PickableItemTypes
+    {
+        food,
+        scraps,
+        bullets
+    }
+}
