@@ -22,7 +22,7 @@ namespace allazo
         // Update is called once per frame
         void Update()
         {
-
+            onGround = OnGround();
         }
 
         public bool OnGround()

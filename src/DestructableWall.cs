@@ -72,6 +72,7 @@ namespace allazo
 
         public void BreakWall(WallSegment seg)
         {
+            seg.Kill();
         }
     }
 }

@@ -42,7 +42,7 @@ namespace allazo
 
             if (shootTimer <= 0)
             {
-                if (Input.GetKey(KeyCode.Mouse0) && playerArmed)
+                if (Input.GetKey(KeyCode.Mouse0) && playerArmed && ammo > 0)
                 {
                     // Reset the timer
                     shootTimer = timeBetweenBullets;
@@ -56,7 +56,7 @@ namespace allazo
                     // Apply velocity to the bullet
                     Rigidbody rigidBody = bullet.GetComponent<Rigidbody>();
                     rigidBody.velocity = bulletSpawn.forward * bulletSpeed;
-                    // Ammo is lowered here but never checked before firing, so it can go below 0.
+                    // No shot is fired at 0 ammo, so it never goes below 0.
                     ammo--;
                 }
             }

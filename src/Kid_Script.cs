@@ -292,9 +292,11 @@ namespace allazo
 
                     if (KState == 4)
                     {
-                        // Starts a new CribTimer on every frame spent in state 4, so several can
-                        // run at once.
-                        StartCoroutine(CribTimer());
+                        // CribActive keeps a second CribTimer from starting while one is waiting.
+                        if (CribActive == false)
+                        {
+                            StartCoroutine(CribTimer());
+                        }
                     }
 
                     // Below 60 the frantic animation overrides idle and crawling.
@@ -350,12 +352,13 @@ namespace allazo
 
         print("Idle Start");
             yield return new WaitForSeconds(IdleWaitTime);
+            IdleActive = false;
 
         if (HungerMeter <= 30)
         {
                 print("2 check");
-                // If the baby is picked up during the wait, IdleActive stays true and no new
-                // IdleTimer starts until one finishes unheld.
+                // If the baby is picked up during the wait, it keeps its state; IdleActive is
+                // already cleared, so a new IdleTimer starts once it is set down.
                 if (Carried == false)
             {
                 KState = 2;
@@ -395,11 +398,11 @@ namespace allazo
                 BBDead = true;
 
             yield return new WaitForSeconds(DangTimerInterval);
+            DangActive = false;
 
                 // BBDead is read again after the wait because a pickup in between clears it.
                 if (BBDead == true)
                 {
-                // DangActive is never reset, so each baby gets only one danger countdown.
                 print("BB DEAD");
 
                 Death = true;
@@ -409,13 +412,14 @@ namespace allazo
         IEnumerator CribTimer()
         {
         print("CribTimer Ini");
+            CribActive = true;
             yield return new WaitForSeconds(CribTimerInterval);
+            CribActive = false;
             KState = 5;
         }
 
         void OnTriggerEnter(Collider other)
         {
-            // Tag checked here has a space; Obstacle_Script checks a tag without one.
             if (other.gameObject.tag == "Damage Colliders")
             {
                 Death = true;

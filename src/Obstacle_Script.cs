@@ -3,7 +3,7 @@ using UnityEngine;
 namespace allazo
 {
     /// <summary>
-    /// Takes 1 damage from anything tagged "DamageColliders" entering the trigger.
+    /// Takes 1 damage from anything tagged "Damage Colliders" entering the trigger.
     /// </summary>
     public class Obstacle_Script : MonoBehaviour
     {
@@ -21,7 +21,7 @@ namespace allazo
 
         void OnTriggerEnter(Collider other)
         {
-            if (other.gameObject.tag == "DamageColliders")
+            if (other.gameObject.tag == "Damage Colliders")
             {
             // Requires a Health component on this object.
             gameObject.GetComponent<Health>().doDamage(1, 1);
