@@ -56,7 +56,6 @@ namespace allazo
                     // Apply velocity to the bullet
                     Rigidbody rigidBody = bullet.GetComponent<Rigidbody>();
                     rigidBody.velocity = bulletSpawn.forward * bulletSpeed;
-                    // No shot is fired at 0 ammo, so it never goes below 0.
                     ammo--;
                 }
             }

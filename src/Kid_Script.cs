@@ -357,8 +357,6 @@ namespace allazo
         if (HungerMeter <= 30)
         {
                 print("2 check");
-                // If the baby is picked up during the wait, it keeps its state; IdleActive is
-                // already cleared, so a new IdleTimer starts once it is set down.
                 if (Carried == false)
             {
                 KState = 2;

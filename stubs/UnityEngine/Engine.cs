@@ -71,7 +71,7 @@ namespace UnityEngine
             }
         }
 
-        public static void Frame()
+        static void Frame()
         {
             foreach (MonoBehaviour m in Scripts())
             {

@@ -139,8 +139,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60;
-        public int pixelWidth = 800, pixelHeight = 600;
+        const float fieldOfView = 60;
+        const int pixelWidth = 800, pixelHeight = 600;
 
         /// <summary>The camera of the object tagged "MainCamera".</summary>
         public static Camera main => GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
