@@ -85,8 +85,7 @@ namespace Example
             segment.tag = "Wall Segment";
             segment.AddComponent<MeshRenderer>();
             Box(segment, new Vector3(1, 2, 0.5f), false);
-            segment.AddComponent<SphereCollider>().isTrigger = true;
-            segment.GetComponent<SphereCollider>().radius = 0.6f;
+            Sphere(segment, 0.6f);
             segment.AddComponent<NavMeshObstacle>();
             segment.AddComponent<Health>().currentHealth = 10;
             WallSegment wallSegment = segment.AddComponent<WallSegment>();

@@ -102,7 +102,7 @@ namespace UnityEngine
             }
             foreach (var r in routines.ToArray())
             {
-                if (Time.time + 0.001f >= r.at)
+                if (Due(r.at))
                 {
                     routines.Remove(r);
                     Resume(r.owner, r.routine);
@@ -110,7 +110,7 @@ namespace UnityEngine
             }
             foreach (var d in doomed.ToArray())
             {
-                if (Time.time + 0.001f >= d.at)
+                if (Due(d.at))
                 {
                     doomed.Remove(d);
                     Kill(d.obj);
@@ -118,6 +118,8 @@ namespace UnityEngine
             }
             Input.down.Clear();
         }
+
+        static bool Due(float at) => Time.time + 0.001f >= at;
 
         internal static void Wake(MonoBehaviour m)
         {
