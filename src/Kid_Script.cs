@@ -235,9 +235,8 @@ namespace allazo
                         agent.isStopped = false;
                         agent.SetDestination(ContentPts[RandPt].gameObject.transform.position);
 
-                        // remainingDistance can still be 0 on the frame the path is set, so the
-                        // baby may stop and go idle at once.
-                        if (agent.remainingDistance <= DistSwitch)
+                        // While the new path is pending, remainingDistance still holds the old one.
+                        if (!agent.pathPending && agent.remainingDistance <= DistSwitch)
                         {
                             agent.isStopped = true;
                         }
@@ -255,7 +254,7 @@ namespace allazo
                         agent.isStopped = false;
                         agent.SetDestination(UnrestPts[RandPt].gameObject.transform.position);
 
-                        if (agent.remainingDistance <= DistSwitch)
+                        if (!agent.pathPending && agent.remainingDistance <= DistSwitch)
                         {
                             // Infinity means no path is known yet; without this check an
                             // unfinished path would count as arrived.
@@ -278,7 +277,7 @@ namespace allazo
                         agent.isStopped = false;
                         agent.SetDestination(StarvePts[RandPt].gameObject.transform.position);
 
-                        if (agent.remainingDistance <= DistSwitch)
+                        if (!agent.pathPending && agent.remainingDistance <= DistSwitch)
                         {
                             agent.isStopped = true;
                         }

@@ -253,8 +253,14 @@ namespace Tests
             Kid_Script baby = yard.Baby;
             Until(() => baby.KState == 5);
             Assert.True(baby.agent.remainingDistance <= baby.DistSwitch);
+            foreach (GameObject content in baby.ContentPts)
+            {
+                content.transform.position += new Vector3(0, 0, 3);
+            }
             Until(() => baby.KState != 5);
             Assert.Equal(0, baby.KState);
+            Until(() => baby.KState == 5);
+            Assert.True((baby.ContentPts[baby.RandPt].transform.position - baby.transform.position).magnitude <= baby.DistSwitch);
             baby.HungerMeter = 20;
             Until(() => baby.KState == 2);
             Vector3 point = baby.StarvePts[baby.RandPt].transform.position;
@@ -307,6 +313,7 @@ namespace Tests
             yard.Baby.HungerMeter = 50;
             Until(() => yard.Baby.DangActive);
             Assert.Equal(1, yard.Baby.KState);
+            Assert.True((yard.Baby.UnrestPts[yard.Baby.RandPt].transform.position - yard.Baby.transform.position).magnitude <= yard.Baby.DistSwitch);
             yard.Play("x1");
             Assert.True(yard.Baby.DangerImg.activeSelf);
             Until(() => yard.Baby == null, 300);

@@ -27,21 +27,31 @@ namespace UnityEngine.AI
         public bool isStopped;
         Vector3? destination;
 
+        /// <summary>True from a new destination until the next step works out its path.</summary>
+        public bool pathPending { get; private set; }
+
+        /// <summary>As of the last step; infinity while no path is known.</summary>
+        public float remainingDistance { get; private set; } = Mathf.Infinity;
+
         public bool SetDestination(Vector3 target)
         {
+            pathPending = pathPending || !destination.Equals(target);
             destination = target;
             return true;
         }
 
-        public float remainingDistance => destination == null ? 0 : (destination.Value - transform.position).magnitude;
-
         internal void Step()
         {
-            if (enabled && !isStopped && destination != null)
+            if (enabled && destination != null)
             {
-                float step = speed * Time.deltaTime;
-                Vector3 to = destination.Value - transform.position;
-                transform.position = to.magnitude <= step ? destination.Value : transform.position + to.normalized * step;
+                if (!isStopped)
+                {
+                    float step = speed * Time.deltaTime;
+                    Vector3 to = destination.Value - transform.position;
+                    transform.position = to.magnitude <= step ? destination.Value : transform.position + to.normalized * step;
+                }
+                remainingDistance = (destination.Value - transform.position).magnitude;
+                pathPending = false;
             }
         }
     }
