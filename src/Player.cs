@@ -10,6 +10,8 @@ namespace allazo
         private float horizontal;
         private float vertical;
         private bool runInput;
+        private bool rightClick;
+        private bool rightClickThisStep;
 
         private Camera viewCamera;
         private PlayerController controller;
@@ -31,6 +33,9 @@ namespace allazo
 
         void FixedUpdate()
         {
+            // A right click read in Update is seen once, by the next physics step's trigger calls.
+            rightClickThisStep = rightClick;
+            rightClick = false;
             // Physics movement uses the fixed step, and the camera follows in the same step to
             // avoid jitter.
             delta = Time.fixedDeltaTime;
@@ -76,6 +81,7 @@ namespace allazo
             horizontal = Input.GetAxis(StaticVariables.horizontal);
             vertical = Input.GetAxis(StaticVariables.vertical);
             runInput = Input.GetKey(KeyCode.LeftShift);
+            rightClick = rightClick || Input.GetMouseButtonDown(1);
 
         }
 
@@ -127,9 +133,7 @@ namespace allazo
         {
             Kid_Script bb = other.GetComponentInParent<Kid_Script>();
             bool heldBaby = controller.anim.GetBool("holdBaby");
-            // GetMouseButtonDown is a per-frame flag read inside a physics callback, so a click
-            // can be missed or counted in several stay calls.
-            if (bb != null && Input.GetMouseButtonDown(1) && !heldBaby)
+            if (bb != null && rightClickThisStep && !heldBaby)
             {
                 Animator a = bb.GetComponentInChildren<Animator>();
                 a.SetBool("beingCarried", true);
@@ -148,7 +152,7 @@ namespace allazo
                     transform.forward);
 
                 // Dot above 0.7 means within about 45 degrees of facing.
-                if (dotProduct > 0.7 && Input.GetMouseButtonDown(1))
+                if (dotProduct > 0.7 && rightClickThisStep)
                 {
                     interactable.InteractionAction(this.transform.gameObject);
                 }

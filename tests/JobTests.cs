@@ -29,7 +29,7 @@ namespace Tests
         void TakeBaby()
         {
             Mom.position = yard.Baby.transform.position + new Vector3(1, 0, 0);
-            yard.Play("Mouse1 x2");
+            yard.Play("Mouse1 x3");
         }
 
         static int Count(string name) => Engine.Objects().Count(g => g.name == name);
@@ -189,12 +189,12 @@ namespace Tests
             yard.Wall.BreakWall(segment.GetComponent<WallSegment>());
             Mom.position = new Vector3(-4, 0, 5);
             GameManager.pickableItems.scrapCount = 4;
-            yard.Play("Mouse1");
+            yard.Play("Mouse1 x2");
             Assert.False(segment.GetComponent<MeshRenderer>().enabled);
             Assert.Equal(4, GameManager.pickableItems.scrapCount);
 
             GameManager.pickableItems.scrapCount = 7;
-            yard.Play("Mouse1");
+            yard.Play("Mouse1 x2");
             Assert.True(segment.GetComponent<MeshRenderer>().enabled);
             Assert.True(segment.GetComponent<BoxCollider>().enabled);
             Assert.Equal(2, GameManager.pickableItems.scrapCount);
@@ -426,7 +426,7 @@ namespace Tests
             }
             yard.Play("x1");
             Lever ahead = Place(new Vector3(0, 0, 0.8f)), behind = Place(new Vector3(0, 0, -0.8f));
-            yard.Play("Mouse1");
+            yard.Play("Mouse1 x2");
             Assert.True(ahead.usedBy == yard.Mom);
             Assert.True(behind.usedBy == null);
         }
