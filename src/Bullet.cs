@@ -3,10 +3,9 @@ using UnityEngine;
 namespace allazo
 {
     /// <summary>
-    /// Requires Collider2D while the trigger callback is 3D, so a separate 3D collider must be
-    /// present.
+    /// Requires the 3D SphereCollider that the trigger callback comes through and a hit disables.
     /// </summary>
-    [RequireComponent(typeof(Collider2D))]
+    [RequireComponent(typeof(SphereCollider))]
     [RequireComponent(typeof(Rigidbody))]
     public class Bullet : MonoBehaviour
     {

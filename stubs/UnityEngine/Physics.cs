@@ -112,10 +112,6 @@ namespace UnityEngine
         internal override Vector3 half => new Vector3(radius, radius, radius);
     }
 
-    public class Collider2D : Behaviour
-    {
-    }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity;
