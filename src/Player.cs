@@ -11,7 +11,8 @@ namespace allazo
         private float vertical;
         private bool runInput;
         private bool rightClick;
-        private bool rightClickThisStep;
+        // WallSegment reads it too, in its own trigger call with Mom.
+        [HideInInspector] public bool rightClickThisStep;
 
         private Camera viewCamera;
         private PlayerController controller;

@@ -13,21 +13,6 @@ namespace allazo
 
         public int WallReCost;
 
-        private bool rightClick;
-        private bool rightClickThisStep;
-
-        void FixedUpdate()
-        {
-            // A right click read in Update is seen once, by the next physics step's trigger calls.
-            rightClickThisStep = rightClick;
-            rightClick = false;
-        }
-
-        void Update()
-        {
-            rightClick = rightClick || Input.GetMouseButtonDown(1);
-        }
-
         public void Kill()
         {
             // Only spawns the broken piece while visible, so repeat kills do not stack debris.
@@ -50,7 +35,7 @@ namespace allazo
                 if (gameObject.GetComponent<MeshRenderer>().enabled == false)
                 {
                 print("Rebuild available");
-                if (rightClickThisStep)
+                if (other.GetComponent<Player>().rightClickThisStep)
                     {
                     print("Clicky");
 
