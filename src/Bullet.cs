@@ -46,7 +46,7 @@ namespace allazo
 
                 SBullHit.Play();
 
-                GameObject Explode = GameObject.Instantiate(ExplosionObj, transform.position, Quaternion.identity);
+                GameObject.Instantiate(ExplosionObj, transform.position, Quaternion.identity);
             }
         }
     }

@@ -48,7 +48,7 @@ namespace allazo
                     shootTimer = timeBetweenBullets;
                     // Create the Bullet
                     GameObject bullet = GameObject.Instantiate(bulletPrefab, bulletSpawn.position, Quaternion.identity);
-                    GameObject Flare = GameObject.Instantiate(FlareExp, bulletSpawn.position, Quaternion.identity);
+                    GameObject.Instantiate(FlareExp, bulletSpawn.position, Quaternion.identity);
 
                     //play Sound
                     SGunshot.Play();

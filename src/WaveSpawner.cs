@@ -33,7 +33,7 @@ namespace allazo
             for (int i = 0; i < waveSystem.waves[waveNumber].enemies.Length; i++)
             {
                 Enemy enemy = waveSystem.waves[waveNumber].enemies[i];
-                GameObject prefabs = Instantiate(enemy.enemyPrefab, enemy.position,
+                Instantiate(enemy.enemyPrefab, enemy.position,
                     Quaternion.Euler(enemy.rotation));
             }
         }
