@@ -32,12 +32,12 @@ namespace allazo
 
         void SpawnGun()
         {
-            gun.gameObject.SetActive(true);
+            gun.SetActive(true);
         }
 
         void DespawnGun()
         {
-            gun.gameObject.SetActive(false);
+            gun.SetActive(false);
         }
     }
 }

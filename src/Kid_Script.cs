@@ -233,7 +233,7 @@ namespace allazo
                     if (KState == 0)
                     {
                         agent.isStopped = false;
-                        agent.SetDestination(ContentPts[RandPt].gameObject.transform.position);
+                        agent.SetDestination(ContentPts[RandPt].transform.position);
 
                         // While the new path is pending, remainingDistance still holds the old one.
                         if (!agent.pathPending && agent.remainingDistance <= DistSwitch)
@@ -252,7 +252,7 @@ namespace allazo
                     if (KState == 1)
                     {
                         agent.isStopped = false;
-                        agent.SetDestination(UnrestPts[RandPt].gameObject.transform.position);
+                        agent.SetDestination(UnrestPts[RandPt].transform.position);
 
                         if (!agent.pathPending && agent.remainingDistance <= DistSwitch)
                         {
@@ -275,7 +275,7 @@ namespace allazo
                     if (KState == 2)
                     {
                         agent.isStopped = false;
-                        agent.SetDestination(StarvePts[RandPt].gameObject.transform.position);
+                        agent.SetDestination(StarvePts[RandPt].transform.position);
 
                         if (!agent.pathPending && agent.remainingDistance <= DistSwitch)
                         {

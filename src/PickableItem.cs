@@ -35,7 +35,7 @@ namespace allazo
 
 
 
-            Destroy(transform.gameObject);
+            Destroy(gameObject);
         }
     }
 }

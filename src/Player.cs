@@ -155,7 +155,7 @@ namespace allazo
                 // Dot above 0.7 means within about 45 degrees of facing.
                 if (dotProduct > 0.7 && rightClickThisStep)
                 {
-                    interactable.InteractionAction(this.transform.gameObject);
+                    interactable.InteractionAction(gameObject);
                 }
             }
         }

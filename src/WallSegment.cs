@@ -19,7 +19,7 @@ namespace allazo
             if (gameObject.GetComponent<MeshRenderer>().enabled)
             {
                 CurrbrokenWall = Instantiate(brokenWall, transform.position, transform.rotation);
-                Destroy(CurrbrokenWall.gameObject, 10f);
+                Destroy(CurrbrokenWall, 10f);
             }
 
             gameObject.GetComponent<MeshRenderer>().enabled = false;

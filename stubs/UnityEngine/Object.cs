@@ -66,7 +66,6 @@ namespace UnityEngine
         }
 
         internal override bool dead => destroyed;
-        public GameObject gameObject => this;
         public Transform transform => (Transform)components[0];
         public bool activeSelf => active;
         internal bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
