@@ -61,18 +61,16 @@ namespace allazo
             }
             else { shootTimer -= Time.deltaTime; }
 
-            // rechargeTime is used as the countdown and rechargeTimer holds the reset length, the
-            // reverse of the names.
-            if (rechargeTime <= 0)
+            if (rechargeTimer <= 0)
             {
                 // Adds rechargeAmount every rechargeTime seconds, capped at maxAmmo: 2 every 2 s
                 // refills 20 in 20 s.
                 ammo = Mathf.Min(ammo + rechargeAmount, maxAmmo);
-                rechargeTime = rechargeTimer;
+                rechargeTimer = rechargeTime;
             }
             else if (ammo < maxAmmo)
             {
-                rechargeTime -= Time.deltaTime;
+                rechargeTimer -= Time.deltaTime;
             }
         }
     }
